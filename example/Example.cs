@@ -153,14 +153,14 @@ public static class Example
 				Star (section, 1.95f, 3);
 				if (i == 0)
 					PowerUp (section, 0, 4.5f);
-				Gate (section, 6, (i + 1) % 4);
+				Gate (section, 8, (i + 1) % 4);
 			}
 		} else {
 			p.LevCol = Sprite ("LevelColour", null, 0, -100, 1, 1, colours [0]).GetComponent<SpriteRenderer> ();
 			Row (null, 3, 0);
 			Star (null, -1.95f, 5);
-			PowerUp (null, -1.95f, 7);
-			Row (null, 9, 0);
+			PowerUp (null, -1.95f, 6.5f);
+			Row (null, 11, 0);
 			Row (null, 15, 0);
 			Gate (null, 19, 1);
 		}

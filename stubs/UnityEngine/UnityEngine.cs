@@ -85,6 +85,8 @@ namespace UnityEngine
 		{
 			var c = (Component)MemberwiseClone ();
 			c.gameObject = owner;
+			if (c is MonoBehaviour script)
+				script.started = false;
 			return c;
 		}
 	}
