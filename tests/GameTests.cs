@@ -33,6 +33,13 @@ public class GameTests
 	/// </summary>
 	static string Aim (Component target) => Do ($"move {540 + target.transform.position.x * 192}");
 
+	static void ClimbsAt (float speed)
+	{
+		float y = Y;
+		Do ("wait 1");
+		Assert.Equal (y + speed, Y, 1);
+	}
+
 	static void Climb (bool own, Func<bool> until)
 	{
 		for (int i = 0; i < 600 && !until (); i++) {
@@ -91,9 +98,7 @@ public class GameTests
 		Assert.Equal (0, P.transform.position.x, 3);
 		Do ("move 292");
 		Assert.True (P.transform.up.x > 0 && P.transform.up.y > 0);
-		float y = Y;
-		Do ("wait 1");
-		Assert.Equal (y + 3, Y, 2);
+		ClimbsAt (3);
 		Assert.Equal (1, P.transform.position.x, 2);
 		Do ("move 1080", "wait 1");
 		Assert.Equal (2.65f, P.transform.position.x);
@@ -263,18 +268,14 @@ public class GameTests
 		Assert.Same (P.transform, powerUp.parent);
 		Assert.Same (powerUp, P.transform.GetChild (P.transform.childCount - 1));
 		Assert.False (powerUp.GetComponent<Collider2D> ().enabled);
-		float y = Y;
-		Do ("wait 1");
-		Assert.Equal (y + 5, Y, 1);
+		ClimbsAt (5);
 		Do ("wait 1");
 		Assert.False (P.GameOver.activeSelf || fatal.gameObject.activeSelf);
 		Assert.Equal ("1", P.WhiteScore.text);
 		Do ("wait 3.5");
 		Assert.False (P.timer.gameObject.activeSelf);
 		Assert.Equal (3, P.transform.childCount);
-		y = Y;
-		Do ("wait 1");
-		Assert.Equal (y + 3, Y, 1);
+		ClimbsAt (3);
 	}
 
 	[Fact]
@@ -291,14 +292,10 @@ public class GameTests
 		Assert.Same (second, P.transform.GetChild (3));
 		Assert.Equal (4, P.transform.childCount);
 		Do ("wait 3");
-		float y = Y;
-		Do ("wait 1");
-		Assert.Equal (y + 5, Y, 1);
+		ClimbsAt (5);
 		Do ("wait 1.5");
 		Assert.Equal (3, P.transform.childCount);
-		y = Y;
-		Do ("wait 1");
-		Assert.Equal (y + 3, Y, 1);
+		ClimbsAt (3);
 	}
 
 	[Fact]

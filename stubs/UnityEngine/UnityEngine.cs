@@ -305,7 +305,7 @@ namespace UnityEngine
 		internal static List<(GameObject obj, float due)> doomed = new ();
 		static HashSet<(Collider2D, Collider2D)> touching = new ();
 
-		public static List<GameObject> Everything ()
+		internal static List<GameObject> Everything ()
 		{
 			var all = new List<GameObject> ();
 			void Add (Transform t)
