@@ -39,7 +39,8 @@ public static class Example
 	public static string Do (string line)
 	{
 		var words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
-		float value = words.Length > 1 && float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0;
+		string word = words.ElementAtOrDefault (1);
+		float value = float.TryParse (word, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0;
 		switch (words.FirstOrDefault ()) {
 		case "down":
 			Input.held = Input.pressed = true;
@@ -57,11 +58,11 @@ public static class Example
 				Engine.Frame (1 / 60f);
 			break;
 		case "press":
-			if (player.GameOver.activeSelf && words [1] == "star" && player.GameOver.transform.GetChild (1).GetComponent<Button> ().interactable)
+			if (player.GameOver.activeSelf && word == "star" && player.GameOver.transform.GetChild (1).GetComponent<Button> ().interactable)
 				player.StarRevive ();
-			if (player.GameOver.activeSelf && words [1] == "video")
+			if (player.GameOver.activeSelf && word == "video")
 				player.WatchVideoRevive ();
-			if (player.GameOver.activeSelf && words [1] == "giveup")
+			if (player.GameOver.activeSelf && word == "giveup")
 				player.GettingDead ();
 			break;
 		case "look":
