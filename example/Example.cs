@@ -58,11 +58,13 @@ public static class Example
 				Engine.Frame (1 / 60f);
 			break;
 		case "press":
-			if (player.GameOver.activeSelf && word == "star" && player.GameOver.transform.GetChild (1).GetComponent<Button> ().interactable)
+			if (!player.GameOver.activeSelf)
+				break;
+			if (word == "star" && StarButton.interactable)
 				player.StarRevive ();
-			if (player.GameOver.activeSelf && word == "video")
+			if (word == "video")
 				player.WatchVideoRevive ();
-			if (player.GameOver.activeSelf && word == "giveup")
+			if (word == "giveup")
 				player.GettingDead ();
 			break;
 		case "look":
@@ -87,11 +89,13 @@ public static class Example
 		if (p.timer.gameObject.activeSelf)
 			status += ", power-up " + p.timer.text;
 		if (p.GameOver.activeSelf)
-			status += $", game over \"{p.YourScore.text}\", star revive {(p.GameOver.transform.GetChild (1).GetComponent<Button> ().interactable ? "on" : "off")}";
+			status += $", game over \"{p.YourScore.text}\", star revive {(StarButton.interactable ? "on" : "off")}";
 		if (p.LevCompAnim.activeSelf)
 			status += ", level complete";
 		return status;
 	}
+
+	static Button StarButton => player.GameOver.transform.GetChild (1).GetComponent<Button> ();
 
 	static string Name (Color c)
 	{
