@@ -27,6 +27,6 @@ public class TrignometricMovement : MonoBehaviour
 			Moveposition.y = startPosition.y + Mathf.Sin (Time.timeSinceLevelLoad * MovementFrequency.y) * Distance.y;
 		}
 		Moveposition.z = startPosition.z + Mathf.Sin (Time.timeSinceLevelLoad * MovementFrequency.z) * Distance.z;
-		transform.localPosition = new Vector3 (Moveposition.x, Moveposition.y, Moveposition.z);
+		transform.localPosition = Moveposition;
 	}
 }

@@ -20,7 +20,7 @@ public class TrignometricRotation : MonoBehaviour
 			FinalRotation.x = StartRotation.x + Mathf.Sin (Time.timeSinceLevelLoad * RotationFrequency.x) * AngleLimit.x;
 			FinalRotation.y = StartRotation.y + Mathf.Sin (Time.timeSinceLevelLoad * RotationFrequency.y) * AngleLimit.y;
 			FinalRotation.z = StartRotation.z + Mathf.Sin (Time.timeSinceLevelLoad * RotationFrequency.z) * AngleLimit.z;
-			transform.localEulerAngles = new Vector3 (FinalRotation.x, FinalRotation.y, FinalRotation.z);
+			transform.localEulerAngles = FinalRotation;
 		}
 	}
 }

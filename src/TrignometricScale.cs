@@ -21,6 +21,6 @@ public class TrignometricScale : MonoBehaviour
 		FinalScale.x = StartScale.x + Mathf.Sin (Time.timeSinceLevelLoad * ScaleFrequency.x) * ScaleLimit.x;
 		FinalScale.y = StartScale.y + Mathf.Sin (Time.timeSinceLevelLoad * ScaleFrequency.y) * ScaleLimit.y;
 		FinalScale.z = StartScale.z + Mathf.Sin (Time.timeSinceLevelLoad * ScaleFrequency.z) * ScaleLimit.z;
-		transform.localScale = new Vector3 (FinalScale.x, FinalScale.y, FinalScale.z);
+		transform.localScale = FinalScale;
 	}
 }

@@ -26,6 +26,6 @@ public class TrignometricTanMovement : MonoBehaviour
 			Moveposition.y = startPosition.y + Mathf.Tan (Time.timeSinceLevelLoad * MovementFrequency.y) * Distance.y;
 		}
 		Moveposition.z = startPosition.z + Mathf.Tan (Time.timeSinceLevelLoad * MovementFrequency.z) * Distance.z;
-		transform.localPosition = new Vector3 (Moveposition.x, Moveposition.y, Moveposition.z);
+		transform.localPosition = Moveposition;
 	}
 }
