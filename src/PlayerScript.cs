@@ -94,7 +94,7 @@ public class PlayerScript : MonoBehaviour
 				// Counts down the power-up display started at 5 s; the text is hidden once it
 				// reaches zero or below.
 				timeLeft -= Time.smoothDeltaTime;
-				timer.text = (timeLeft).ToString ("F2");
+				timer.text = timeLeft.ToString ("F2");
 			} else if (timeLeft <= 0) {
 				timer.gameObject.SetActive (false);
 			}
@@ -358,9 +358,9 @@ public class PlayerScript : MonoBehaviour
 		WhiteScore.text = score.ToString ();
 		GameObject scorePart = Instantiate (Score1, transform.position, Quaternion.identity);
 		Destroy (scorePart, 3);
-		Collisn.gameObject.SetActive (false);
+		Collisn.SetActive (false);
 		GameObject obr = Instantiate (ObstacleSound, Collisn.transform.position, Quaternion.identity);
-		obr.transform.GetComponent<ParticleSystem> ().startColor = Collisn.gameObject.GetComponent<SpriteRenderer> ().color;
+		obr.transform.GetComponent<ParticleSystem> ().startColor = Collisn.GetComponent<SpriteRenderer> ().color;
 		Destroy (obr, 2);
 	}
 

@@ -42,7 +42,6 @@ namespace UnityEngine
 			Engine.roots.Add (transform);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
