@@ -19,6 +19,11 @@ public class GameTests
 
 	static Color Colour (Component c) => c.GetComponent<SpriteRenderer> ().color;
 
+	/// <summary>
+	/// The snake's trail: child 2, also after a gate puts a fresh one there.
+	/// </summary>
+	static TrailRenderer Trail => P.transform.GetChild (2).GetComponent<TrailRenderer> ();
+
 	static float Y => P.transform.position.y;
 
 	/// <summary>
@@ -67,8 +72,8 @@ public class GameTests
 		Example.Start (0);
 		var colour = Colour (P);
 		Assert.Contains (colour, P.RanCol);
-		Assert.Equal (colour, P.transform.GetChild (2).GetComponent<TrailRenderer> ().startColor);
-		Assert.Equal (colour, P.transform.GetChild (2).GetComponent<TrailRenderer> ().endColor);
+		Assert.Equal (colour, Trail.startColor);
+		Assert.Equal (colour, Trail.endColor);
 		Assert.Equal (colour, Colour (GameObject.Find ("Glow").transform));
 		Assert.Equal ("7 12", P.StarText.text + " " + P.HighScore.text);
 		var section = Assert.Single (P.LoadedObjects).transform;
@@ -83,8 +88,8 @@ public class GameTests
 		Example.Start (1);
 		var colour = P.LevCol.color;
 		Assert.Equal (colour, Colour (P));
-		Assert.Equal (colour, P.transform.GetChild (2).GetComponent<TrailRenderer> ().startColor);
-		Assert.Equal (colour, P.transform.GetChild (2).GetComponent<TrailRenderer> ().endColor);
+		Assert.Equal (colour, Trail.startColor);
+		Assert.Equal (colour, Trail.endColor);
 		Assert.Equal (colour, Colour (GameObject.Find ("Glow").transform));
 	}
 
@@ -201,7 +206,7 @@ public class GameTests
 		Example.Start (0);
 		var fatal = Crash ();
 		var colour = Colour (P);
-		var trail = P.transform.GetChild (2).GetComponent<TrailRenderer> ();
+		var trail = Trail;
 		Do ("press star");
 		Assert.True (P.StarAnim.activeSelf);
 		Assert.Equal ("5", P.StarText.text);
@@ -311,8 +316,8 @@ public class GameTests
 		Assert.Equal (colour, Colour (P));
 		Assert.Equal (gate.tag, P.tag);
 		Assert.Null (oldTrail.parent);
-		Assert.Equal (colour, P.transform.GetChild (2).GetComponent<TrailRenderer> ().startColor);
-		Assert.Equal (colour, P.transform.GetChild (2).GetComponent<TrailRenderer> ().endColor);
+		Assert.Equal (colour, Trail.startColor);
+		Assert.Equal (colour, Trail.endColor);
 		Assert.False (gate.GetComponent<SpriteRenderer> ().enabled || gate.GetChild (1).GetComponent<SpriteRenderer> ().enabled || gate.GetChild (2).GetComponent<SpriteRenderer> ().enabled);
 		Assert.True (gate.GetChild (0).GetComponent<ParticleSystem> ().isPlaying && gate.GetComponent<AudioSource> ().isPlaying);
 		Assert.NotNull (GameObject.Find ("Score2"));
@@ -336,7 +341,7 @@ public class GameTests
 		Do ("wait 5.8");
 		Assert.Equal (gate.tag, P.tag);
 		Assert.Equal (Colour (gate), Colour (P));
-		Assert.Equal (Colour (gate), P.transform.GetChild (2).GetComponent<TrailRenderer> ().startColor);
+		Assert.Equal (Colour (gate), Trail.startColor);
 		Assert.NotNull (GameObject.Find ("LevComp"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("2"));
 		Assert.False (Camera.main.GetComponent<Camera2DFollow> ().enabled);
